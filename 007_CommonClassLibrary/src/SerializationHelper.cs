@@ -1,0 +1,107 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+
+namespace CommonClassLibrary
+{
+    /// <summary>
+    /// 以二进制方式序列化某一个实例。
+    /// </summary>
+    public class SerializationHelper
+    {
+
+        private SerializationHelper() { }
+
+        /// <summary>
+        /// 将对象实例序列化为字节数组
+        /// </summary>
+        /// <param name="obj">可序列化的对象实例</param>
+        /// <returns>字节数组</returns>
+        public static byte[] GetSerializationBytes(object obj)
+        {
+            BinaryFormatter bf = new BinaryFormatter();
+            MemoryStream ms = new MemoryStream();
+
+            bf.Serialize(ms, obj);
+            byte[] buffer = ms.ToArray();
+            ms.Close();
+
+            return buffer;
+        }
+
+        /// <summary>
+        /// 根据二进制字节数组还原某一对象
+        /// </summary>
+        /// <param name="dataByte">字节数组</param>
+        public static object GetDeserializationObject(byte[] dataByte)
+        {
+            BinaryFormatter bf = new BinaryFormatter();
+            using (MemoryStream memoryStream = new MemoryStream(dataByte))
+            {
+                return bf.Deserialize(memoryStream);
+            }
+        }
+
+        /// <summary>
+        /// 将对象实例序列化后以Base64文本写入指定文件
+        /// </summary>
+        public static void Serialize(object data, string filePath)
+        {
+            try
+            {
+                StreamWriter sr = new StreamWriter(filePath, false);
+                try
+                {
+                    MemoryStream stream = new MemoryStream();
+                    BinaryFormatter formatter = new BinaryFormatter();
+                    formatter.Serialize(stream, data);
+                    string str = System.Convert.ToBase64String(stream.GetBuffer());
+                    sr.Write(str);
+                }
+                finally
+                {
+                    sr.Flush();
+                    sr.Close();
+                }
+            }
+            catch { }
+        }
+
+        /// <summary>
+        /// 从Base64文本文件中反序列化出对象
+        /// </summary>
+        public static object Deserialize(string filePath)
+        {
+            object obj = new object();
+            try
+            {
+                StreamReader sr = new StreamReader(filePath);
+                try
+                {
+                    try
+                    {
+                        BinaryFormatter formatter = new BinaryFormatter();
+                        string str = sr.ReadToEnd();
+                        byte[] arr = System.Convert.FromBase64String(str);
+                        MemoryStream stream = new MemoryStream(arr);
+                        obj = formatter.Deserialize(stream);
+                    }
+                    catch
+                    {
+                        obj = null;
+                    }
+                }
+                finally
+                {
+                    sr.Close();
+                }
+            }
+            catch
+            {
+                obj = null;
+            }
+
+            return obj;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace GameHallServer
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            MainThread cMainThread = new MainThread();
+        }
+    }
+}

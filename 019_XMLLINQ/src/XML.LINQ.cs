@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using EntitySet.Common;
+
+namespace XML.LINQ
+{
+    public class XMLAction
+    {
+        private XMLAction() { }
+        public static List<HallInfo> GetHallList(string path)
+        {
+            XDocument doc = XDocument.Load(path);
+            // Elements on the document matches only the root element, so the result has one entry
+            // when the root is HallList and none otherwise.
+            IEnumerable<HallInfo> list = doc.Elements("HallList").Select(e => new HallInfo
+            {
+                HallId = Convert.ToInt32(e.Element("HallId").Value),
+                HallName = e.Element("HallName").Value,
+                GameId = Convert.ToInt32(e.Element("GameId").Value),
+                GameDll = e.Element("GameDLL").Value,
+                HallDll = e.Element("HallDLL").Value,
+                MaxDeskCount = Convert.ToInt32(e.Element("MaxDeskCount").Value),
+                MaxPeopleCount = Convert.ToInt32(e.Element("MaxPeopleCount").Value),
+                AllowPeopleInDeskCount = Convert.ToInt32(e.Element("AllowPeopleInDeskCount").Value)
+            });
+            // ToList runs the query here, so a missing child element or non-numeric text throws
+            // from this method.
+            return list.ToList();
+        }
+    }
+}
