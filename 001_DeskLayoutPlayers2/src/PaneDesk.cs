@@ -15,6 +15,8 @@ namespace DeskLayout.Players2
     public class PaneDesk : UserControl, IDeskAddIn
     {
         private DeskInfo deskInfo;
+        // One '0'/'1' character per seat; it names the Img/Desk picture.
+        private string deskStatus;
         private Label lblDeskNO;
         private Label label1;
         private Label label2;
@@ -34,7 +36,7 @@ namespace DeskLayout.Players2
         {
             this.deskInfo = deskInfo;
             // Both seats start not ready.
-            this.deskInfo.DeskStatus = "00";
+            this.deskStatus = "00";
             this.lblDeskNO.Text = "- " + deskInfo.DeskId.ToString() + " -";
         }
 
@@ -80,7 +82,7 @@ namespace DeskLayout.Players2
                     break;
             }
             // The status string picks the picture file, so "01" loads Img/Desk/Desk01.gif.
-            this.picStatus.Image = Image.FromFile("Img/Desk/Desk" + this.deskInfo.DeskStatus + ".gif");
+            this.picStatus.Image = Image.FromFile("Img/Desk/Desk" + this.deskStatus + ".gif");
         }
 
         private void BindingControlsForRemoveUser(ClientUserHallInfo user)
@@ -99,7 +101,7 @@ namespace DeskLayout.Players2
                     this.btn2.Tag = null;
                     break;
             }
-            this.picStatus.Image = Image.FromFile("Img/Desk/Desk" + this.deskInfo.DeskStatus + ".gif");
+            this.picStatus.Image = Image.FromFile("Img/Desk/Desk" + this.deskStatus + ".gif");
         }
 
         private void BindingControlsForUpdateDeskUserPrepareStatus(ClientUserHallInfo user)
@@ -114,7 +116,7 @@ namespace DeskLayout.Players2
                     this.btn2.Tag = user;
                     break;
             }
-            this.picStatus.Image = Image.FromFile("Img/Desk/Desk" + this.deskInfo.DeskStatus + ".gif");
+            this.picStatus.Image = Image.FromFile("Img/Desk/Desk" + this.deskStatus + ".gif");
         }
 
         private void btn_Click(object sender, EventArgs e)
@@ -263,13 +265,15 @@ namespace DeskLayout.Players2
         /// </summary>
         public void ResetDeskStatus()
         {
-            this.deskInfo.DeskStatus = "00";
-            this.picStatus.Image = Image.FromFile("Img/Desk/Desk" + this.deskInfo.DeskStatus + ".gif");
+            this.deskStatus = "00";
+            this.picStatus.Image = Image.FromFile("Img/Desk/Desk" + this.deskStatus + ".gif");
         }
 
-        public void UpdateDeskUserPrepareStatus(ClientUserHallInfo user)
+        public void UpdateDeskUserPrepareStatus(int deskPosition, bool isPrepareOK)
         {
-            this.UpdateDeskStatus(user.DeskPosition, user.IsPrepareOK);
+            this.UpdateDeskStatus(deskPosition, isPrepareOK);
+            // The seat button's Tag holds the seated user.
+            ClientUserHallInfo user = (ClientUserHallInfo) base.Controls["btn" + deskPosition].Tag;
             Action<ClientUserHallInfo> action = new Action<ClientUserHallInfo>(this.BindingControlsForUpdateDeskUserPrepareStatus);
             base.Invoke(action, new object[] { user });
         }
@@ -281,9 +285,9 @@ namespace DeskLayout.Players2
         /// </summary>
         private void UpdateDeskStatus(int deskPosition, bool isPrepareOK)
         {
-            string str = this.deskInfo.DeskStatus.ToString();
+            string str = this.deskStatus.ToString();
             str = str.Substring(0, deskPosition - 1) + (isPrepareOK ? "1" : "0") + str.Substring(deskPosition);
-            this.deskInfo.DeskStatus = str;
+            this.deskStatus = str;
         }
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 
-namespace CommonClassLibrary
+namespace Communication.Common
 {
     /// <summary>
     /// 以二进制方式序列化某一个实例。

@@ -1,4 +1,4 @@
-namespace CommonClassLibrary
+namespace Communication.Common
 {
     /// <summary>
     /// 提供格式化调用函数传递数据

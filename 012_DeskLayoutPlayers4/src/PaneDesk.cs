@@ -14,6 +14,8 @@ namespace DeskLayout.Players4
     public class PaneDesk : UserControl, IDeskAddIn
     {
         private DeskInfo deskInfo;
+        // One '0'/'1' character per seat; it names the Img/Desk picture.
+        private string deskStatus;
 
         private Label lblDeskNO;
         private Label label1;
@@ -36,6 +38,8 @@ namespace DeskLayout.Players4
             : this()
         {
             this.deskInfo = deskInfo;
+            // All four seats start not ready.
+            deskStatus = "0000";
             lblDeskNO.Text = "- " + deskInfo.DeskId.ToString() + " -";
         }
 
@@ -68,9 +72,11 @@ namespace DeskLayout.Players4
             this.Invoke(new Action<ClientUserHallInfo>(BindingControlsForRemoveUser), user);
         }
 
-        public void UpdateDeskUserPrepareStatus(ClientUserHallInfo user)
+        public void UpdateDeskUserPrepareStatus(int deskPosition, bool isPrepareOK)
         {
-            UpdateDeskStatus(user.DeskPosition, user.IsPrepareOK);
+            UpdateDeskStatus(deskPosition, isPrepareOK);
+            // The seat button's Tag holds the seated user.
+            ClientUserHallInfo user = (ClientUserHallInfo)this.Controls["btn" + deskPosition].Tag;
             this.Invoke(new Action<ClientUserHallInfo>(BindingControlsForUpdateDeskUserPrepareStatus), user);
         }
 
@@ -109,7 +115,7 @@ namespace DeskLayout.Players4
             }
             // The status string picks the table picture, so "0010" loads "Img/Desk/Desk0010.gif".
             // The path is relative to the working directory.
-            picStatus.Image = Image.FromFile("Img/Desk/Desk" + deskInfo.DeskStatus + ".gif");
+            picStatus.Image = Image.FromFile("Img/Desk/Desk" + deskStatus + ".gif");
         }
 
         private void BindingControlsForRemoveUser(ClientUserHallInfo user)
@@ -137,7 +143,7 @@ namespace DeskLayout.Players4
                     btn4.Tag = null;
                     break;
             }
-            picStatus.Image = Image.FromFile("Img/Desk/Desk" + deskInfo.DeskStatus + ".gif");
+            picStatus.Image = Image.FromFile("Img/Desk/Desk" + deskStatus + ".gif");
         }
 
         /// <summary>
@@ -161,7 +167,7 @@ namespace DeskLayout.Players4
                     btn4.Tag = user;
                     break;
             }
-            picStatus.Image = Image.FromFile("Img/Desk/Desk" + deskInfo.DeskStatus + ".gif");
+            picStatus.Image = Image.FromFile("Img/Desk/Desk" + deskStatus + ".gif");
         }
 
         /// <summary>
@@ -169,8 +175,8 @@ namespace DeskLayout.Players4
         /// </summary>
         public void ResetDeskStatus()
         {
-            deskInfo.DeskStatus = "0000";
-            picStatus.Image = Image.FromFile("Img/Desk/Desk" + deskInfo.DeskStatus + ".gif");
+            deskStatus = "0000";
+            picStatus.Image = Image.FromFile("Img/Desk/Desk" + deskStatus + ".gif");
         }
 
         /// <summary>
@@ -180,9 +186,9 @@ namespace DeskLayout.Players4
         /// </summary>
         private void UpdateDeskStatus(int deskPosition, bool isPrepareOK)
         {
-            string deskStatus = deskInfo.DeskStatus.ToString();
+            string deskStatus = this.deskStatus.ToString();
             deskStatus = deskStatus.Substring(0, deskPosition - 1) + (isPrepareOK ? "1" : "0") + deskStatus.Substring(deskPosition);
-            deskInfo.DeskStatus = deskStatus;
+            this.deskStatus = deskStatus;
         }
 
         #endregion

@@ -166,6 +166,23 @@ namespace GameHallServer
                         }
                         break;
                     }
+                case "541":
+                    {
+                        if (MessageReceived != null)
+                        {
+                            #region 解析Protocol对象
+                            PersonalChatMessage pcm = (PersonalChatMessage)cp;
+                            ChatMessageEventArgs cmea = new PersonalChatMessageEventArgs
+                            {
+                                ReceivedUserId = pcm.ReceivedUserId,
+                                Message = pcm.Message
+                            };
+                            #endregion
+
+                            MessageReceived(this, cmea);
+                        }
+                        break;
+                    }
                 case "511":
                     {
                         if (LeaveHallEvent != null)

@@ -123,7 +123,7 @@ namespace GameHallServer
                 int gameId = hallTable.Single(x => x.HallId == temp.SeatingHallId).GameId;
                 int score = findUser.Score - 60;
                 DBAction.UpdateScore(temp.UserId, gameId, score);
-                var usersInDesk = userHallTable.Where(x => x.DeskId == findUser.DeskId && x.UserId != findUser.UserId);
+                var usersInDesk = userHallTable.Where(x => x.HallId == findUser.HallId && x.DeskId == findUser.DeskId && x.UserId != findUser.UserId);
                 foreach (var user in usersInDesk)
                 {
 
@@ -385,9 +385,9 @@ namespace GameHallServer
                     HallId = e.HallId
                 };
                 Client client = null;
-                foreach (ServerUserHallInfo user in userHallTable)
+                foreach (int userId in userHallTable.Select(x => x.UserId).Distinct())
                 {
-                    client = clientTable.Single(x => x.UserId == user.UserId);
+                    client = clientTable.Single(x => x.UserId == userId);
                     client.Send(response);
                 }
 
@@ -408,7 +408,8 @@ namespace GameHallServer
             {
                 JoinDeskFail fail = new JoinDeskFail()
                 {
-                    Protocol = "546"
+                    Protocol = "546",
+                    HallId = e.HallId
                 };
                 temp.Send(fail);
             }
@@ -427,6 +428,7 @@ namespace GameHallServer
                     JoinDeskFail fail = new JoinDeskFail()
                     {
                         Protocol = "546",
+                        HallId = e.HallId
                     };
                     temp.Send(fail);
                     return;
@@ -491,6 +493,7 @@ namespace GameHallServer
 
                 int gameId = hallTable.Single(x => x.HallId == e.HallId).GameId;
                 int score = findUser.Score - 60;
+                findUser.Score = score;
                 DBAction.UpdateScore(temp.UserId, gameId, score);
                 ForceLeaveDesk res = new ForceLeaveDesk()
                 {

@@ -157,6 +157,27 @@ namespace NATClassLibrary
 	}
 	
 	/// <summary>
+	/// Базовый класс для всех сообщений направления клиент-сервер.
+	/// Хранит имя пользователя, отправившего сообщение
+	/// </summary>
+	[Serializable]
+	public abstract class CSMessage : MessageBase
+	{
+		// Имя пользователя-отправителя
+		string userName;
+
+		protected CSMessage(string userName)
+		{
+			this.userName = userName;
+		}
+
+		public string UserName
+		{
+			get { return userName; }
+		}
+	}
+	
+	/// <summary>
 	/// Сообщение-ответ сервера на запрос клиента о списке 
 	/// активных пользоватлей.
 	/// </summary>

@@ -220,6 +220,22 @@ namespace Protocol.Common
     }
     #endregion
 
+    #region 1111.1 用户在游戏中强制退出桌子
+    /// <summary>
+    /// 1111.1(上位信息) 用户在游戏中强制退出桌子，附带扣分后的积分
+    /// </summary>
+    [Serializable]
+    public class ForceLeaveDesk : LeaveDesk
+    {
+        private int m_score;
+
+        /// <summary>
+        /// 用户扣分后的积分
+        /// </summary>
+        public int Score { get => m_score; set => m_score = value; }
+    }
+    #endregion
+
     #region 1112 加入桌子
     /// <summary>
     /// 1112(下位信息) 加入桌子

@@ -12,9 +12,7 @@ namespace XML.LINQ
         public static List<HallInfo> GetHallList(string path)
         {
             XDocument doc = XDocument.Load(path);
-            // Elements on the document matches only the root element, so the result has one entry
-            // when the root is HallList and none otherwise.
-            IEnumerable<HallInfo> list = doc.Elements("HallList").Select(e => new HallInfo
+            IEnumerable<HallInfo> list = doc.Descendants("HallList").Select(e => new HallInfo
             {
                 HallId = Convert.ToInt32(e.Element("HallId").Value),
                 HallName = e.Element("HallName").Value,
