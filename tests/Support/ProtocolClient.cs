@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
+using Communication.Common;
+using Protocol.Base;
+using Protocol.Common;
+using Xunit;
+
+namespace PlayCard.Tests
+{
+    /// <summary>
+    /// A player that speaks GameHallServer's protocol over TCP: the same serialized objects the
+    /// client's SocketHelper sends, read back one object at a time.
+    /// </summary>
+    public class ProtocolClient : IDisposable
+    {
+        private readonly GameHallServerFixture server;
+        private readonly TcpClient tcp = new TcpClient("127.0.0.1", 5151);
+        private readonly List<CommonProtocol> received = new List<CommonProtocol>();
+        private bool closed;
+
+        public string LoginUserId { get; private set; }
+        public ResponseLoginSuccessfully Login { get; private set; }
+        public int UserId => Login.UserId;
+
+        public ProtocolClient(GameHallServerFixture server)
+        {
+            this.server = server;
+            new Thread(Read) { IsBackground = true }.Start();
+        }
+
+        /// <summary>Logs in with the shipped password (login id + "123").</summary>
+        public static ProtocolClient LogIn(GameHallServerFixture server, string loginUserId)
+        {
+            ProtocolClient client = new ProtocolClient(server) { LoginUserId = loginUserId };
+            client.Send(new RequestLogin { Protocol = "501", LoginUserId = loginUserId, Password = loginUserId + "123" });
+            client.Login = client.Next<ResponseLoginSuccessfully>("502.1");
+            return client;
+        }
+
+        private void Read()
+        {
+            BinaryFormatter formatter = new BinaryFormatter();
+            try
+            {
+                while (true)
+                {
+                    CommonProtocol message = (CommonProtocol)formatter.Deserialize(tcp.GetStream());
+                    lock (received) { received.Add(message); Monitor.PulseAll(received); }
+                }
+            }
+            catch (Exception)
+            {
+                lock (received) { closed = true; Monitor.PulseAll(received); }
+            }
+        }
+
+        public void Send(CommonProtocol message)
+        {
+            BinaryWriter writer = new BinaryWriter(tcp.GetStream());
+            writer.Write(SerializationHelper.GetSerializationBytes(message));
+            writer.Flush();
+            Thread.Sleep(100); // the server reads one request per read: keep requests apart
+        }
+
+        /// <summary>The first unread message with this protocol (and match), waiting for it.</summary>
+        public T Next<T>(string protocol, Func<T, bool> match = null) where T : CommonProtocol
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            lock (received)
+            {
+                while (true)
+                {
+                    CommonProtocol found = received.FirstOrDefault(m => m.Protocol == protocol && (match == null || match((T)m)));
+                    if (found != null)
+                    {
+                        received.Remove(found);
+                        return (T)found;
+                    }
+                    TimeSpan left = TimeSpan.FromSeconds(10) - watch.Elapsed;
+                    if (closed || left <= TimeSpan.Zero)
+                    {
+                        throw new Xunit.Sdk.XunitException(LoginUserId + " got no " + protocol + "; unread: "
+                            + string.Join(",", received.Select(m => m.Protocol)) + (closed ? " (closed)" : ""));
+                    }
+                    Monitor.Wait(received, left);
+                }
+            }
+        }
+
+        /// <summary>Asserts that no further message with this protocol arrives.</summary>
+        public void NoMore(string protocol)
+        {
+            Thread.Sleep(500);
+            lock (received)
+            {
+                Assert.DoesNotContain(received, m => m.Protocol == protocol);
+            }
+        }
+
+        /// <summary>True once the server has closed the connection.</summary>
+        public bool WaitClosed()
+        {
+            lock (received)
+            {
+                return closed || Monitor.Wait(received, 10000) && closed;
+            }
+        }
+
+        public ResponseUserListInHall JoinHall(int hallId)
+        {
+            Send(new RequestJoinHall { Protocol = "513", HallId = hallId, Score = SavedScore(hallId) });
+            return Next<ResponseUserListInHall>("508", m => m.HallId == hallId);
+        }
+
+        /// <summary>The saved score of this user for the game of that hall (halls 1, 2: game 1; 3, 4: game 2).</summary>
+        public int SavedScore(int hallId)
+        {
+            return server.Score(UserId, hallId <= 2 ? 1 : 2) ?? 0;
+        }
+
+        public void Sit(int hallId, int deskId, int deskPosition)
+        {
+            Send(new JoinDesk { Protocol = "515", HallId = hallId, DeskId = deskId, DeskPosition = deskPosition });
+            Next<JoinDesk>("518", m => m.UserId == UserId);
+        }
+
+        public void Ready(int hallId, int deskId, bool isPrepareOK)
+        {
+            Send(new RequestPrepareStatus { Protocol = "521", HallId = hallId, DeskId = deskId, IsPrepareOK = isPrepareOK });
+            Next<ResponsePrepareStatus>("522", m => m.UserId == UserId && m.IsPrepareOK == isPrepareOK);
+        }
+
+        /// <summary>Closes the connection and waits until the server has saved the logout.</summary>
+        public void Dispose()
+        {
+            tcp.Close();
+            Stopwatch watch = Stopwatch.StartNew();
+            while (Login != null && (bool)server.User(LoginUserId).Element("LoginStatus") && watch.Elapsed < TimeSpan.FromSeconds(10))
+            {
+                Thread.Sleep(50);
+            }
+            Thread.Sleep(200);
+        }
+    }
+}
