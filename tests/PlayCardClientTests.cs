@@ -104,6 +104,8 @@ namespace PlayCard.Tests
                 ClientSession.Until(() => DeskStatus(carolsDesk) == "0100");
                 Assert.Equal("0001", DeskStatus(bobsDesk));
                 ClientSession.CloseHall(tab);
+                bob.Next<ResponseLeaveHall>("512", m => m.UserId == 6);
+                carol.Next<ResponseLeaveHall>("512", m => m.UserId == 6);
             }
         }
     }
