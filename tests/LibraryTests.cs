@@ -92,6 +92,11 @@ namespace PlayCard.Tests
         [Fact]
         public void BaseDesk_keeps_the_ready_seats_as_a_bit_mask()
         {
+            ClientSession.OnUi(() => SeatAndReady());
+        }
+
+        private static void SeatAndReady()
+        {
             Desk desk = new Desk(new DeskInfo { DeskId = 1 });
             Assert.NotEqual(IntPtr.Zero, desk.Handle);
             ClientUserHallInfo first = new ClientUserHallInfo { UserId = 1, DeskPosition = 1 };

@@ -9,9 +9,10 @@ using PlayCardClient;
 namespace PlayCard.Tests
 {
     /// <summary>
-    /// The client program in the test process: a UI thread with a message loop holding a tab
-    /// control (where MainForm runs), and one login as frank through LoginForm, first with a wrong
-    /// password. The client's SocketHelper keeps one connection, so the session is made once.
+    /// The client program in the test process: one UI thread with a message loop holding a tab
+    /// control with a main tab (where MainForm runs), and one login as frank through LoginForm,
+    /// first with a wrong password. The client's SocketHelper keeps one connection, so the session
+    /// is made once. Every form and control of the tests is made on that thread.
     /// </summary>
     public static class ClientSession
     {
@@ -22,7 +23,9 @@ namespace PlayCard.Tests
         public static string WrongPasswordMessage { get; private set; }
         public static bool LoginStatusAfterWrongPassword { get; private set; }
 
-        public static void LogIn()
+        private static bool loggedIn;
+
+        private static void StartUi()
         {
             lock (gate)
             {
@@ -34,15 +37,27 @@ namespace PlayCard.Tests
                 Thread ui = new Thread(() =>
                 {
                     Form host = new Form();
-                    tabs = new TabControl { Dock = DockStyle.Fill };
-                    host.Controls.Add(tabs);
-                    host.Load += (s, e) => started.Set();
+                    TabControl tabControl = new TabControl { Dock = DockStyle.Fill };
+                    tabControl.TabPages.Add(new TabPage("Main"));
+                    host.Controls.Add(tabControl);
+                    host.Load += (s, e) => { tabs = tabControl; started.Set(); };
                     Application.Run(host);
                 }) { IsBackground = true };
                 ui.SetApartmentState(ApartmentState.STA);
                 ui.Start();
                 started.Wait();
+            }
+        }
 
+        public static void LogIn()
+        {
+            lock (gate)
+            {
+                if (loggedIn)
+                {
+                    return;
+                }
+                loggedIn = true;
                 UserSettings.FilePath = "PlayCard.Tests.dat";
                 UserSettings.Delete();
                 LoginForm form = OnUi(() => { LoginForm f = new LoginForm(); f.Show(); return f; });
@@ -103,11 +118,13 @@ namespace PlayCard.Tests
 
         public static T OnUi<T>(Func<T> action)
         {
+            StartUi();
             return (T)tabs.Invoke(action);
         }
 
         public static void OnUi(Action action)
         {
+            StartUi();
             tabs.Invoke(action);
         }
 
