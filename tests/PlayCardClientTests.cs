@@ -39,6 +39,16 @@ namespace PlayCard.Tests
             return tab.Controls.Find("deskContainer", true).Single().Controls["desk" + deskId];
         }
 
+        /// <summary>
+        /// How many users the tab's list shows: the tab has done with a 508 or 514 once it shows
+        /// them. The client's socket reads one message at a time, so the test waits for that
+        /// before it makes the server send the next one.
+        /// </summary>
+        private static int Listed(HallTabPage tab)
+        {
+            return ClientSession.OnUi(() => (((DataGridView)tab.Controls.Find("dgUsers", true).Single()).DataSource as System.Collections.IList)?.Count ?? 0);
+        }
+
         private static string DeskStatus(Control desk)
         {
             return ClientSession.OnUi(() => (string)desk.GetType().GetField("deskStatus", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(desk));
@@ -93,8 +103,10 @@ namespace PlayCard.Tests
                 ClientSession.Until(() => ClientSession.OnUi(() => bobsDesk.Controls["label4"].Text) == "Bob");
                 Assert.Equal("0001", DeskStatus(bobsDesk));
                 Assert.Equal("", ClientSession.OnUi(() => bobsDesk.Controls["label1"].Text));
+                ClientSession.Until(() => Listed(tab) == 2);
 
                 carol.JoinHall(hall.HallId);
+                ClientSession.Until(() => Listed(tab) == 3);
                 carol.Sit(hall.HallId, 5, 2);
                 Control carolsDesk = Desk(tab, 5);
                 ClientSession.Until(() => ClientSession.OnUi(() => carolsDesk.Controls["label2"].Text) == "Carol");
