@@ -81,10 +81,13 @@ namespace Communication.Client
 			}
 			if(done)//读取完毕后
 			{
+				//重新监听之前清除sb，否则下一条消息会接在这条之后
+				byte[] receiveAllByte=sb.ReceiveAllByte;
+				sb.Dispose();
 				if(BuildText!=null)
 				{
 					//返回数组中保存的序列化字节数组，将字节数组重新转化为Object
-					object obj=SerializationHelper.GetDeserializationObject(sb.ReceiveAllByte);
+					object obj=SerializationHelper.GetDeserializationObject(receiveAllByte);
 					BuildText(obj,null);//触发BuildText事件，obj为数据，null为EventArgs
 					//重新监听
 					if(mySingleton != null)
@@ -94,7 +97,6 @@ namespace Communication.Client
 						myClient.GetStream().BeginRead(recByte,0,1024,recive,this);
 					}
 				}
-				sb.Dispose();//清除sb
 			}
 		}
 
