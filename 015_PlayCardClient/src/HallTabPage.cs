@@ -107,8 +107,8 @@ namespace PlayCardClient
             // panelRight
             // 
             this.panelRight.Controls.Add(msgViewBox);
-            this.panelRight.Controls.Add(sendBox);
             this.panelRight.Controls.Add(this.sendButton);
+            this.panelRight.Controls.Add(sendBox);
             this.panelRight.Controls.Add(dgUsers);
             this.panelRight.Dock = DockStyle.Fill;
             this.panelRight.Location = new System.Drawing.Point(806, 0);

@@ -268,6 +268,8 @@ namespace PlayCardClient {
             // The game window is closed before the tab leaves the control, and the tab's events
             // are unsubscribed last.
             tp.ClosePlayingForm(); //关闭游戏窗口。
+            // Mono's TabControl throws when the selected tab that holds the focus is removed.
+            tabControlHall.SelectedTab = tabMain;
             tabControlHall.Controls.Remove(tp);
             UserHallInfo userHallInfo = UserSettings.Instance.UserHallList.Single<UserHallInfo>(x => x.HallId == tp.HallInfo.HallId);
             UserSettings.Instance.UserHallList.Remove(userHallInfo); //从UserSettings.UserHallList中移除。

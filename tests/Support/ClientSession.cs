@@ -109,6 +109,7 @@ namespace PlayCard.Tests
             {
                 tab.RemoveEvent();
                 SocketHelper.Instance().Send(new Protocol.Common.RequestLeaveHall { Protocol = "511", HallId = tab.HallInfo.HallId });
+                tabs.SelectedIndex = 0;
                 tabs.Controls.Remove(tab);
                 UserSettings.Instance.UserHallList.RemoveAll(x => x.HallId == tab.HallInfo.HallId);
                 return 0;
