@@ -56,6 +56,8 @@ namespace PlayCardClient {
                 RequestGameScoreList();
             }
             else {
+                // Mono's Application.Run fails on a maximized form that exits from its Load.
+                WindowState = FormWindowState.Normal;
                 Application.Exit();
             }
             Cursor = Cursors.Default;
