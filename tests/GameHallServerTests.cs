@@ -37,6 +37,15 @@ namespace PlayCard.Tests
             first.Next<ResponsePrepareStatus>("522", m => m.UserId == second.UserId);
         }
 
+        /// <summary>Alice in halls 1 and 2 (both game 1), Bob in hall 1, Carol in hall 2 to see Alice's score.</summary>
+        private static void JoinHallsOfGameOne(ProtocolClient alice, ProtocolClient bob, ProtocolClient carol)
+        {
+            alice.JoinHall(1);
+            alice.JoinHall(2);
+            bob.JoinHall(1);
+            carol.JoinHall(2);
+        }
+
         private static int Count(ProtocolClient client, int hallId)
         {
             client.Send(new CommonProtocol { Protocol = "537" });
@@ -231,10 +240,7 @@ namespace PlayCard.Tests
             using (ProtocolClient bob = ProtocolClient.LogIn(server, "bob"))
             using (ProtocolClient carol = ProtocolClient.LogIn(server, "carol"))
             {
-                alice.JoinHall(1);
-                alice.JoinHall(2);
-                bob.JoinHall(1);
-                carol.JoinHall(2);
+                JoinHallsOfGameOne(alice, bob, carol);
                 int aliceScore = alice.SavedScore(1), bobScore = bob.SavedScore(1);
                 StartGame(1, 6, alice, bob);
 
@@ -256,10 +262,7 @@ namespace PlayCard.Tests
             using (ProtocolClient bob = ProtocolClient.LogIn(server, "bob"))
             using (ProtocolClient carol = ProtocolClient.LogIn(server, "carol"))
             {
-                alice.JoinHall(1);
-                alice.JoinHall(2);
-                bob.JoinHall(1);
-                carol.JoinHall(2);
+                JoinHallsOfGameOne(alice, bob, carol);
                 int aliceScore = alice.SavedScore(1);
                 StartGame(1, 7, alice, bob);
 
