@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using Communication.Common;
 using Desk.Interface;
 using EntitySet.Client;
 using EntitySet.Common;
 using NATClassLibrary;
+using Protocol.Base;
 using XML.LINQ;
 using Xunit;
 
@@ -70,6 +73,34 @@ namespace PlayCard.Tests
             File.WriteAllText(file, "not base64 at all");
             Assert.Null(SerializationHelper.Deserialize(file));
             Assert.Null(SerializationHelper.Deserialize(file + ".missing"));
+        }
+
+        [Fact]
+        public void Client_SocketHelper_raises_BuildText_for_each_object_of_one_write_in_order()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 5151);
+            listener.Start();
+            try
+            {
+                Communication.Client.SocketHelper.Instance().Dispose(); // not the connection of an earlier client session
+                Communication.Client.SocketHelper client = Communication.Client.SocketHelper.Instance();
+                List<string> got = new List<string>();
+                client.BuildText += (s, e) => { lock (got) { got.Add(((CommonProtocol)s).Protocol); } };
+                client.Listen();
+                using (TcpClient server = listener.AcceptTcpClient())
+                {
+                    byte[] both = SerializationHelper.GetSerializationBytes(new CommonProtocol { Protocol = "532" })
+                        .Concat(SerializationHelper.GetSerializationBytes(new CommonProtocol { Protocol = "530" })).ToArray();
+                    server.GetStream().Write(both, 0, both.Length);
+                    ClientSession.Until(() => { lock (got) { return got.Count == 2; } });
+                    Assert.Equal(new[] { "532", "530" }, got);
+                }
+                client.Dispose(); // the closed connection ends its reading
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
 
         private class Desk : BaseDesk

@@ -40,9 +40,7 @@ namespace PlayCard.Tests
         }
 
         /// <summary>
-        /// How many users the tab's list shows: the tab has done with a 508 or 514 once it shows
-        /// them. The client's socket reads one message at a time, so the test waits for that
-        /// before it makes the server send the next one.
+        /// How many users the tab's list shows: the tab has done with a 508 or 514 once it shows them.
         /// </summary>
         private static int Listed(HallTabPage tab)
         {

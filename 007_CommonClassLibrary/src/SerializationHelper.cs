@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 
@@ -40,6 +41,24 @@ namespace Communication.Common
             {
                 return bf.Deserialize(memoryStream);
             }
+        }
+
+        /// <summary>
+        /// 根据二进制字节数组依次还原其中的每一个对象（一次读取可能收到多条消息）
+        /// </summary>
+        /// <param name="dataByte">字节数组</param>
+        public static List<object> GetDeserializationObjects(byte[] dataByte)
+        {
+            BinaryFormatter bf = new BinaryFormatter();
+            List<object> objects = new List<object>();
+            using (MemoryStream memoryStream = new MemoryStream(dataByte))
+            {
+                while (memoryStream.Position < memoryStream.Length)
+                {
+                    objects.Add(bf.Deserialize(memoryStream));
+                }
+            }
+            return objects;
         }
 
         /// <summary>

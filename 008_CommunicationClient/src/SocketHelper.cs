@@ -86,9 +86,9 @@ namespace Communication.Client
 				sb.Dispose();
 				if(BuildText!=null)
 				{
-					//返回数组中保存的序列化字节数组，将字节数组重新转化为Object
-					object obj=SerializationHelper.GetDeserializationObject(receiveAllByte);
-					BuildText(obj,null);//触发BuildText事件，obj为数据，null为EventArgs
+					//返回数组中保存的序列化字节数组，将字节数组依次重新转化为每一个Object
+					foreach(object obj in SerializationHelper.GetDeserializationObjects(receiveAllByte))
+						BuildText(obj,null);//触发BuildText事件，obj为数据，null为EventArgs
 					//重新监听
 					if(mySingleton != null)
 					{

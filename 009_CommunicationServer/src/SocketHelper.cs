@@ -64,8 +64,8 @@ namespace Communication.Server
                     if (BuildText != null)
                     {
                         byte[] objectByte = sb.ReceiveAllByte;
-                        object obj = SerializationHelper.GetDeserializationObject(objectByte);
-                        BuildText(obj, null);
+                        foreach (object obj in SerializationHelper.GetDeserializationObjects(objectByte))
+                            BuildText(obj, null);
                     }
                     sb.Dispose();
                     if (loginStatus)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -16,6 +17,7 @@ namespace PlayCard.Tests
     public class GameHallServerFixture : IDisposable
     {
         private readonly Process server;
+        private readonly List<string> printed = new List<string>();
         public string Folder { get; }
 
         public GameHallServerFixture()
@@ -33,7 +35,7 @@ namespace PlayCard.Tests
                 UseShellExecute = false,
                 RedirectStandardOutput = true
             });
-            server.OutputDataReceived += (s, e) => { };
+            server.OutputDataReceived += (s, e) => { lock (printed) { printed.Add(e.Data); Monitor.PulseAll(printed); } };
             server.BeginOutputReadLine();
             Stopwatch watch = Stopwatch.StartNew();
             while (true)
@@ -47,6 +49,24 @@ namespace PlayCard.Tests
                 {
                     Thread.Sleep(200);
                 }
+            }
+        }
+
+        /// <summary>How many times the server has printed this line.</summary>
+        public int Printed(string line)
+        {
+            lock (printed)
+            {
+                return printed.Count(l => l == line);
+            }
+        }
+
+        /// <summary>Waits until the server has printed this line the given number of times.</summary>
+        public void WaitPrinted(string line, int times)
+        {
+            lock (printed)
+            {
+                while (Printed(line) < times && Monitor.Wait(printed, 10000)) { }
             }
         }
 

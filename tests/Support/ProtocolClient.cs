@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using Communication.Common;
+using EntitySet.Common;
 using Protocol.Base;
 using Protocol.Common;
 using Xunit;
@@ -22,6 +23,7 @@ namespace PlayCard.Tests
         private readonly GameHallServerFixture server;
         private readonly TcpClient tcp = new TcpClient("127.0.0.1", 5151);
         private readonly List<CommonProtocol> received = new List<CommonProtocol>();
+        private List<GameScoreInfo> scoreTable;
         private bool closed;
 
         public string LoginUserId { get; private set; }
@@ -40,6 +42,8 @@ namespace PlayCard.Tests
             ProtocolClient client = new ProtocolClient(server) { LoginUserId = loginUserId };
             client.Send(new RequestLogin { Protocol = "501", LoginUserId = loginUserId, Password = loginUserId + "123" });
             client.Login = client.Next<ResponseLoginSuccessfully>("502.1");
+            client.Send(new CommonProtocol { Protocol = "539" }); // the score table, read once as the client does
+            client.scoreTable = client.Next<ResponseGameScoreByUser>("540").GameScoreList;
             return client;
         }
 
@@ -60,12 +64,15 @@ namespace PlayCard.Tests
             }
         }
 
-        public void Send(CommonProtocol message)
+        /// <summary>Sends the messages in one write.</summary>
+        public void Send(params CommonProtocol[] messages)
         {
             BinaryWriter writer = new BinaryWriter(tcp.GetStream());
-            writer.Write(SerializationHelper.GetSerializationBytes(message));
+            writer.Write(messages.SelectMany(SerializationHelper.GetSerializationBytes).ToArray());
             writer.Flush();
-            Thread.Sleep(100); // the server reads one request per read: keep requests apart
+            // the server tells the others before it has done with a request (a 520 before the seat is
+            // free) and shares its lists across client threads without locks: keep requests apart
+            Thread.Sleep(100);
         }
 
         /// <summary>The first unread message with this protocol (and match), waiting for it.</summary>
@@ -114,14 +121,21 @@ namespace PlayCard.Tests
 
         public ResponseUserListInHall JoinHall(int hallId)
         {
-            Send(new RequestJoinHall { Protocol = "513", HallId = hallId, Score = SavedScore(hallId) });
+            // the client sends the score of its score table, read at login
+            Send(new RequestJoinHall { Protocol = "513", HallId = hallId, Score = scoreTable.Where(s => s.GameId == GameId(hallId)).Select(s => s.Score).SingleOrDefault() });
             return Next<ResponseUserListInHall>("508", m => m.HallId == hallId);
         }
 
-        /// <summary>The saved score of this user for the game of that hall (halls 1, 2: game 1; 3, 4: game 2).</summary>
+        /// <summary>Halls 1, 2 are game 1; 3, 4 are game 2.</summary>
+        private static int GameId(int hallId)
+        {
+            return hallId <= 2 ? 1 : 2;
+        }
+
+        /// <summary>The saved score of this user for the game of that hall.</summary>
         public int SavedScore(int hallId)
         {
-            return server.Score(UserId, hallId <= 2 ? 1 : 2) ?? 0;
+            return server.Score(UserId, GameId(hallId)) ?? 0;
         }
 
         public void Sit(int hallId, int deskId, int deskPosition)
@@ -136,16 +150,16 @@ namespace PlayCard.Tests
             Next<ResponsePrepareStatus>("522", m => m.UserId == UserId && m.IsPrepareOK == isPrepareOK);
         }
 
-        /// <summary>Closes the connection and waits until the server has saved the logout.</summary>
+        /// <summary>Closes the connection and waits until the server has done with the logout.</summary>
         public void Dispose()
         {
+            string line = "Client Disconnected:" + Login?.UserName;
+            int before = server.Printed(line);
             tcp.Close();
-            Stopwatch watch = Stopwatch.StartNew();
-            while (Login != null && (bool)server.User(LoginUserId).Element("LoginStatus") && watch.Elapsed < TimeSpan.FromSeconds(10))
+            if (Login != null)
             {
-                Thread.Sleep(50);
+                server.WaitPrinted(line, before + 1);
             }
-            Thread.Sleep(200);
         }
     }
 }
