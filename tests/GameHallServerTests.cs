@@ -101,6 +101,18 @@ namespace PlayCard.Tests
         }
 
         [Fact]
+        public void Requests_written_together_are_each_answered()
+        {
+            using (ProtocolClient alice = ProtocolClient.LogIn(server, "alice"))
+            {
+                alice.Send(new CommonProtocol { Protocol = "537" }, new CommonProtocol { Protocol = "539" }, new CommonProtocol { Protocol = "535" });
+                alice.Next<ResponseHallCount>("538");
+                alice.Next<ResponseGameScoreByUser>("540");
+                alice.Next<ResponseHallList>("536");
+            }
+        }
+
+        [Fact]
         public void Joining_a_hall_lists_its_people_to_the_joiner_and_tells_the_others()
         {
             using (ProtocolClient alice = ProtocolClient.LogIn(server, "alice"))
@@ -171,7 +183,7 @@ namespace PlayCard.Tests
         }
 
         [Fact]
-        public void Sitting_down_tells_the_hall_a_taken_seat_gets_516_and_another_hall_546()
+        public void Sitting_down_tells_the_hall_a_taken_seat_gets_516_and_keeps_other_halls_free_another_hall_546()
         {
             using (ProtocolClient alice = ProtocolClient.LogIn(server, "alice"))
             using (ProtocolClient bob = ProtocolClient.LogIn(server, "bob"))
@@ -183,6 +195,8 @@ namespace PlayCard.Tests
 
                 bob.Send(new JoinDesk { Protocol = "515", HallId = 1, DeskId = 3, DeskPosition = 2 });
                 bob.Next<JoinDeskFail>("516", m => m.HallId == 1);
+                bob.JoinHall(2);
+                bob.Sit(2, 2, 1);
 
                 alice.JoinHall(2);
                 alice.Send(new JoinDesk { Protocol = "515", HallId = 2, DeskId = 1, DeskPosition = 1 });
@@ -252,6 +266,36 @@ namespace PlayCard.Tests
                 Assert.Equal(new int?[] { aliceScore + 20, bobScore - 20 }, new[] { server.Score(1, 1), server.Score(2, 1) });
                 carol.Next<ResponseUserScore>("532", m => m.HallId == 2 && m.UserId == 1 && m.Score == aliceScore + 20);
                 alice.Ready(1, 6, true);
+            }
+        }
+
+        [Fact]
+        public void A_hall_joined_after_a_game_takes_the_saved_score_and_its_next_game_adds_to_it()
+        {
+            using (ProtocolClient alice = ProtocolClient.LogIn(server, "alice"))
+            using (ProtocolClient bob = ProtocolClient.LogIn(server, "bob"))
+            using (ProtocolClient carol = ProtocolClient.LogIn(server, "carol"))
+            {
+                alice.JoinHall(1);
+                bob.JoinHall(1);
+                alice.Next<ResponseJoinHall>("514", m => m.UserId == 2);
+                carol.JoinHall(2);
+                StartGame(1, 8, alice, bob);
+                alice.Send(new GameOver { Protocol = "529", HallId = 1, DeskId = 8, ScoreList = Points() });
+                bob.Next<GameOver>("530");
+                int aliceScore = alice.SavedScore(1), bobScore = bob.SavedScore(1);
+
+                Assert.Equal(aliceScore, alice.JoinHall(2).UserHallList.Single(u => u.UserId == 1).Score);
+                Assert.Equal(aliceScore, carol.Next<ResponseJoinHall>("514", m => m.UserId == 1).Score);
+                bob.Send(new RequestLeaveHall { Protocol = "511", HallId = 1 });
+                bob.Next<ResponseLeaveHallSuccessfully>("552");
+                Assert.Equal(bobScore, bob.JoinHall(1).UserHallList.Single(u => u.UserId == 2).Score);
+                Assert.Equal(bobScore, alice.Next<ResponseJoinHall>("514", m => m.UserId == 2 && m.HallId == 1).Score);
+
+                StartGame(1, 9, alice, bob);
+                alice.Send(new GameOver { Protocol = "529", HallId = 1, DeskId = 9, ScoreList = Points() });
+                bob.Next<GameOver>("530");
+                Assert.Equal(new int?[] { aliceScore + 20, bobScore - 20 }, new[] { server.Score(1, 1), server.Score(2, 1) });
             }
         }
 

@@ -303,6 +303,9 @@ namespace GameHallServer
         public void OnJoinHall(object sender, JoinHallEventArgs e)
         {
             Client temp = (Client)sender;
+            //该厅游戏在数据文件中的得分（客户端送来的是登录时的得分）
+            int gameId = hallTable.Single(x => x.HallId == e.HallId).GameId;
+            e.Score = DBAction.GetScoreListByUser(temp.UserId).Where(x => x.GameId == gameId).Select(x => x.Score).SingleOrDefault();
             userHallTable.Add(new ServerUserHallInfo() { UserId = temp.UserId, HallId = e.HallId, Score = e.Score });
             //回应该User：成功进入该大厅，通知已在该厅的成员，有新人进入
             ResponseJoinHall response = new ResponseJoinHall()
@@ -415,6 +418,7 @@ namespace GameHallServer
             }
             else
             {
+                int seatingHallId = temp.SeatingHallId;
                 if (temp.SeatingHallId == 0)
                 {
                     temp.SeatingHallId = e.HallId;
@@ -444,6 +448,7 @@ namespace GameHallServer
                         HallId = e.HallId
                     };
                     temp.Send(fail);
+                    temp.SeatingHallId = seatingHallId;
                 }
                 else
                 {
