@@ -46,7 +46,7 @@ namespace PlayCard.Tests
         }
 
         [Fact]
-        public void A_client_logs_in_gets_its_message_back_under_its_login_name_and_the_user_list()
+        public void A_client_logs_in_gets_its_message_back_under_its_login_name_and_the_user_list_and_one_gone_stops_no_other()
         {
             // Started as the README starts it; Start returns at the first key read, so stdin stays open.
             Process server = Process.Start(new ProcessStartInfo("mono", "ChatRoomServer.exe")
@@ -72,7 +72,19 @@ namespace PlayCard.Tests
                 chat.RequestGetUserList();
                 Assert.True(callback.Wait());
                 Assert.Equal("tester", Assert.Single(callback.UserList).UserName);
+
+                // A client that goes away without RemoveUser doesn't stop the others' messages.
+                Callback second = new Callback();
+                DuplexChannelFactory<IServer> secondFactory = new DuplexChannelFactory<IServer>(new InstanceContext(second),
+                    new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://localhost:8731/SystemChat"));
+                IServer secondChat = secondFactory.CreateChannel();
+                secondChat.Login("second");
+                Assert.True(second.Wait());
                 factory.Abort();
+                secondChat.RequestSendMessage("still here", "second");
+                Assert.True(second.Wait());
+                Assert.Equal("second: still here", second.Received);
+                secondFactory.Abort();
             }
             finally
             {

@@ -11,8 +11,8 @@ namespace EntitySet
             get { return gameId; }
             set { gameId = value; }
         }
-        private int gameName;
-        public int GameName
+        private string gameName;
+        public string GameName
         {
             get { return gameName; }
             set { gameName = value; }

@@ -25,19 +25,23 @@ namespace ChatRoomServer
         {
             // 取得使用者的通道
             var callBack = OperationContext.Current.GetCallbackChannel<IClientCallback>();
-            // 將通道加進列表中
-            clientList.Add(callBack);
+            // 將通道加進列表中（多個呼叫可能同時進行，列表的存取都先鎖定）
+            lock (clientList)
+                clientList.Add(callBack);
             // The name is stored on the callback channel so later calls from this session can read
             // it back.
             callBack.UserName = userName;
         }
         public void RequestGetUserList()
         {
+            IClientCallback[] clients;
+            lock (clientList)
+                clients = clientList.ToArray();
             //使用LINQ to Objects from&select
-            foreach (var client in clientList)
+            foreach (var client in clients)
             {
                 // Every client receives the full room list, including its own entry.
-                var userInfos = from user in clientList
+                var userInfos = from user in clients
                                 select new UserInfo() { UserName = user.UserName };
                 client.ResponseGetUserList(userInfos.ToList());
             }
@@ -48,17 +52,30 @@ namespace ChatRoomServer
             var callBack = OperationContext.Current.GetCallbackChannel<IClientCallback>();
             // The sender name comes from the login, not from the userName argument.
             var senderName = callBack.UserName;
-            foreach (var client in clientList)
+            IClientCallback[] clients;
+            lock (clientList)
+                clients = clientList.ToArray();
+            foreach (var client in clients)
             {
                 //繼續廣播返回訊息回去
-                client.ResponseSendMessage(senderName, msg, DateTime.Now);
+                try
+                {
+                    client.ResponseSendMessage(senderName, msg, DateTime.Now);
+                }
+                catch (Exception ex) when (ex is CommunicationException || ex is ObjectDisposedException)
+                {
+                    // 沒有呼叫RemoveUser就斷線的用戶，把通道移出列表，不影響其他用戶
+                    lock (clientList)
+                        clientList.Remove(client);
+                }
             }
         }
         public void RemoveUser(string userName)
         {
             var callBack = OperationContext.Current.GetCallbackChannel<IClientCallback>();
             // Removes this session's channel, the same one added at login.
-            clientList.Remove(callBack);
+            lock (clientList)
+                clientList.Remove(callBack);
             Console.WriteLine(callBack.UserName + " Left.");
         }
     }

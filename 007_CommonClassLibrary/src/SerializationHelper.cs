@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace Communication.Common
@@ -36,7 +38,7 @@ namespace Communication.Common
         /// <param name="dataByte">字节数组</param>
         public static object GetDeserializationObject(byte[] dataByte)
         {
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new ProtocolBinder() };
             using (MemoryStream memoryStream = new MemoryStream(dataByte))
             {
                 return bf.Deserialize(memoryStream);
@@ -44,21 +46,65 @@ namespace Communication.Common
         }
 
         /// <summary>
-        /// 根据二进制字节数组依次还原其中的每一个对象（一次读取可能收到多条消息）
+        /// 根据二进制字节数组依次还原其中的每一个对象（一次读取可能收到多条消息，最后一条可能还没收全）
         /// </summary>
         /// <param name="dataByte">字节数组</param>
-        public static List<object> GetDeserializationObjects(byte[] dataByte)
+        /// <param name="count">已还原的对象所占的字节数，其后的字节属于还没收全的消息</param>
+        public static List<object> GetDeserializationObjects(byte[] dataByte, out int count)
         {
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new ProtocolBinder() };
             List<object> objects = new List<object>();
+            count = 0;
             using (MemoryStream memoryStream = new MemoryStream(dataByte))
             {
-                while (memoryStream.Position < memoryStream.Length)
+                try
                 {
-                    objects.Add(bf.Deserialize(memoryStream));
+                    while (memoryStream.Position < memoryStream.Length)
+                    {
+                        objects.Add(bf.Deserialize(memoryStream));
+                        count = (int)memoryStream.Position;
+                    }
+                }
+                catch (SerializationException) when (memoryStream.Position == memoryStream.Length)
+                {
+                    //读到字节末尾仍未还原完：余下的消息等下一次接收
                 }
             }
             return objects;
+        }
+
+        /// <summary>
+        /// 网络消息只还原为协议程序集中的类型及其集合，其它类型一律拒绝
+        /// </summary>
+        private class ProtocolBinder : SerializationBinder
+        {
+            private static readonly string[] protocolAssemblies = { "Protocol.Base", "Protocol.Chat", "Protocol.Common", "EntitySet.Common" };
+            private static readonly Type[] collectionTypes = { typeof(List<>), typeof(Dictionary<,>), typeof(KeyValuePair<,>),
+                EqualityComparer<int>.Default.GetType().GetGenericTypeDefinition() };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !IsAllowed(type))
+                {
+                    throw new SerializationException("Type is not part of the protocol: " + typeName);
+                }
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsAllowed(type.GetElementType());
+                }
+                if (type.IsGenericType)
+                {
+                    return collectionTypes.Contains(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(IsAllowed);
+                }
+                return type.IsPrimitive || type == typeof(string) || type == typeof(DateTime)
+                    || protocolAssemblies.Contains(type.Assembly.GetName().Name);
+            }
         }
 
         /// <summary>

@@ -32,6 +32,16 @@ namespace Communication.Common
         }
 
         /// <summary>
+        /// 移除开头已处理的字节，其余的留待与下次接受的字节合并
+        /// </summary>
+        public void RemoveBytes(int count)
+        {
+            byte[] tempByte = new byte[receiveAllByte.Length - count];
+            System.Array.Copy(receiveAllByte, count, tempByte, 0, tempByte.Length);
+            receiveAllByte = tempByte.Length > 0 ? tempByte : null;
+        }
+
+        /// <summary>
         /// 添加字节
         /// </summary>
         public void AddBytes(byte[] recByte, int count)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net.Sockets;
 using Communication.Common;
 using System.IO;
@@ -64,7 +65,13 @@ namespace Communication.Client
 			bool done=true;//指示是否读取成功
 			lock(myClient.GetStream())
 			{
-				length=myClient.GetStream().EndRead(ar);
+				try
+				{
+					length=myClient.GetStream().EndRead(ar);
+				}
+				catch(IOException)//连接被重置，与断开同样处理
+				{
+				}
 				if(length<1)//可能原因是服务器与客户端都断开了。。
 				{
 					Disconnect();//停止监听
@@ -81,13 +88,15 @@ namespace Communication.Client
 			}
 			if(done)//读取完毕后
 			{
-				//重新监听之前清除sb，否则下一条消息会接在这条之后
+				//重新监听之前从sb中取出收全的消息，否则下一条消息会接在这条之后；还没收全的消息留在sb中
 				byte[] receiveAllByte=sb.ReceiveAllByte;
-				sb.Dispose();
+				int count;
+				//返回数组中保存的序列化字节数组，将字节数组依次重新转化为每一个Object
+				List<object> objects=SerializationHelper.GetDeserializationObjects(receiveAllByte,out count);
+				sb.RemoveBytes(count);
 				if(BuildText!=null)
 				{
-					//返回数组中保存的序列化字节数组，将字节数组依次重新转化为每一个Object
-					foreach(object obj in SerializationHelper.GetDeserializationObjects(receiveAllByte))
+					foreach(object obj in objects)
 						BuildText(obj,null);//触发BuildText事件，obj为数据，null为EventArgs
 					//重新监听
 					if(mySingleton != null)

@@ -1,5 +1,6 @@
 using Communication.Common;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
 
@@ -61,14 +62,17 @@ namespace Communication.Server
                 }
                 else
                 {
+                    byte[] objectByte = sb.ReceiveAllByte;
+                    int count;
+                    List<object> objects = SerializationHelper.GetDeserializationObjects(objectByte, out count);
+                    //还没收全的消息留在sb中，与下次读到的字节合并
+                    sb.RemoveBytes(count);
                     if (BuildText != null)
                     {
-                        byte[] objectByte = sb.ReceiveAllByte;
-                        foreach (object obj in SerializationHelper.GetDeserializationObjects(objectByte))
+                        foreach (object obj in objects)
                             BuildText(obj, null);
                     }
-                    sb.Dispose();
-                    if (loginStatus)
+                    if (loginStatus || sb.ReceiveAllByte != null)
                     {
                         lock (myClient.GetStream())
                         {

@@ -24,6 +24,7 @@ namespace Desk.Interface
         public BaseDesk()
         {
             InitializeComponent();
+            userHallList = new List<ClientUserHallInfo>();
         }
 
         public BaseDesk(DeskInfo deskInfo)

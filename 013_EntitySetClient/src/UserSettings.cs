@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
 using Communication.Common;
 using EntitySet.Common;
 
@@ -73,12 +75,27 @@ namespace EntitySet.Client
         }
 
         /// <summary>
-        /// 密码
+        /// 密码（数据文件中保存的是以当前用户身份加密后的密码）
         /// </summary>
         public string Password
         {
-            get { return password; }
-            set { password = value; }
+            get
+            {
+                if (password == null)
+                {
+                    return null;
+                }
+                try
+                {
+                    return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(password), null, DataProtectionScope.CurrentUser));
+                }
+                catch (Exception ex) when (ex is FormatException || ex is CryptographicException)
+                {
+                    //加密之前保存的数据文件中是明文
+                    return password;
+                }
+            }
+            set { password = value == null ? null : Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, DataProtectionScope.CurrentUser)); }
         }
 
         /// <summary>

@@ -49,8 +49,8 @@ namespace PlayCardClient
         }
 
         /// <summary>
-        /// Prints every public property of every hall, one per line. A null property value makes
-        /// v.ToString() throw, ending the dump midway.
+        /// Prints every public property of every hall, one per line. A null property value prints
+        /// as empty.
         /// </summary>
         public static void ShowReceiveHallList(string protocol, List<HallInfo> hallList)
         {
@@ -65,13 +65,13 @@ namespace PlayCardClient
                 foreach (var info in typeHall.GetProperties())
                 {
                     var v = typeHall.InvokeMember(info.Name, bf, null, hall, null);
-                    Console.WriteLine("          " + info.Name + ":" + v.ToString());
+                    Console.WriteLine("          " + info.Name + ":" + v);
                 }
             }
         }
 
         /// <summary>
-        /// Same reflection dump as the hall list; null property values throw in the same way.
+        /// Same reflection dump as the hall list; null property values print as empty.
         /// </summary>
         public static void ShowReceiveHallCountList(string protocol, List<HallCountInfo> hallCountList)
         {
@@ -84,7 +84,7 @@ namespace PlayCardClient
                 foreach (var info in typeHall.GetProperties())
                 {
                     var v = typeHall.InvokeMember(info.Name, bf, null, hall, null);
-                    Console.WriteLine("          " + info.Name + ":" + v.ToString());
+                    Console.WriteLine("          " + info.Name + ":" + v);
                 }
             }
         }
@@ -103,7 +103,7 @@ namespace PlayCardClient
                 foreach (var info in type.GetProperties())
                 {
                     var v = type.InvokeMember(info.Name, bf, null, g, null);
-                    Console.WriteLine("          " + info.Name + ":" + v.ToString());
+                    Console.WriteLine("          " + info.Name + ":" + v);
                 }
             }
         }
@@ -114,8 +114,8 @@ namespace PlayCardClient
         }
 
         /// <summary>
-        /// Dumps every seated user's properties. Any null property, such as a missing name, throws
-        /// in v.ToString().
+        /// Dumps every seated user's properties. Any null property, such as a missing name, prints
+        /// as empty.
         /// </summary>
         public static void ShowReceiveUserListInHall(int hallId, List<ClientUserHallInfo> vwUserHallInfoList)
         {
@@ -128,7 +128,7 @@ namespace PlayCardClient
                 foreach (var info in type.GetProperties())
                 {
                     var v = type.InvokeMember(info.Name, bf, null, user, null);
-                    Console.WriteLine("          " + info.Name + ":" + v.ToString());
+                    Console.WriteLine("          " + info.Name + ":" + v);
                 }
             }
         }

@@ -147,7 +147,8 @@ namespace PlayCardClient {
                     lhf = (ResponseLeaveHallFail)message;
                     // Single throws if the hall id is not in hallList or appears more than once.
                     HallInfo hinfo = hallList.Single<HallInfo>(x => x.HallId == lhf.HallId);
-                    MessageBox.Show("You can't leave " + hinfo.HallName + ". You are playing in this hall now!");
+                    // Shown on the form's thread without waiting, so the socket thread goes on reading.
+                    BeginInvoke(new Action(() => MessageBox.Show(this, "You can't leave " + hinfo.HallName + ". You are playing in this hall now!")));
                     return;
                 case "552":
                     ResponseLeaveHallSuccessfully rhs = (ResponseLeaveHallSuccessfully)message;

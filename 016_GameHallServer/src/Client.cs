@@ -74,6 +74,10 @@ namespace GameHallServer
 
         #region 字段
         SocketHelper socketHelper = null;
+        /// <summary>
+        /// 各连接的读取线程共用大厅的数据，一次只处理一条消息或一次断开
+        /// </summary>
+        static readonly object messageLock = new object();
         #endregion
 
         /// <summary>
@@ -100,6 +104,7 @@ namespace GameHallServer
         /// <param name="e"></param>
         public void OnDisconnected(object sender, EventArgs e)
         {
+            lock (messageLock)
             if (Disconnected != null)
                 Disconnected(this, e);
         }
@@ -112,6 +117,7 @@ namespace GameHallServer
         public void OnBuildText(object sender, EventArgs ex)
         {
             CommonProtocol cp = (CommonProtocol)sender;
+            lock (messageLock)
             switch (cp.Protocol)
             {
                 case "501":

@@ -41,22 +41,30 @@ namespace GameHallServer
                 ListenerHelper.Instance().StartListener();
                 while (true)
                 {
-                    Client client = new Client(ListenerHelper.Instance().AcceptClient());
+                    //一个连接出错只影响该连接，继续接受其它连接
+                    try
+                    {
+                        Client client = new Client(ListenerHelper.Instance().AcceptClient());
 
-                    client.Connected += OnConnected;
-                    client.Disconnected += OnDisconnected;
-                    client.MessageReceived += OnMessageReceived;
-                    client.JoinHallEvent += OnJoinHall;
-                    client.LeaveHallEvent += OnLeaveHall;
-                    client.JoinDeskEvent += OnJoinDesk;
-                    client.LeaveDeskEvent += OnLeaveDesk;
-                    client.SomeoneIsOKEvent += OnSomeoneIsOK;
-                    client.GameOverEvent += OnGameOver;
-                    client.RequestHallListEvent += OnRequestHallList;
-                    client.RequestHallCountEvent += OnRequestHallCount;
-                    client.RequestGameScoreEvent += OnRequestGameScore;
-                    client.RequestHallCountFirstTimeEvent += OnRequestHallCountFirstTime;
-                    client.ReadStream();
+                        client.Connected += OnConnected;
+                        client.Disconnected += OnDisconnected;
+                        client.MessageReceived += OnMessageReceived;
+                        client.JoinHallEvent += OnJoinHall;
+                        client.LeaveHallEvent += OnLeaveHall;
+                        client.JoinDeskEvent += OnJoinDesk;
+                        client.LeaveDeskEvent += OnLeaveDesk;
+                        client.SomeoneIsOKEvent += OnSomeoneIsOK;
+                        client.GameOverEvent += OnGameOver;
+                        client.RequestHallListEvent += OnRequestHallList;
+                        client.RequestHallCountEvent += OnRequestHallCount;
+                        client.RequestGameScoreEvent += OnRequestGameScore;
+                        client.RequestHallCountFirstTimeEvent += OnRequestHallCountFirstTime;
+                        client.ReadStream();
+                    }
+                    catch (System.Exception ex)
+                    {
+                        AddLog("Error: " + ex.Message);
+                    }
                 }
             }
             catch (System.Exception ex)
@@ -246,8 +254,12 @@ namespace GameHallServer
                 };
                 message = res;
 
-                client = clientTable.Single(x => x.UserId == ev.ReceivedUserId);
-                client.Send(message);
+                //收信人不在线则不发送
+                client = clientTable.SingleOrDefault(x => x.UserId == ev.ReceivedUserId);
+                if (client != null)
+                {
+                    client.Send(message);
+                }
 
             }
         }

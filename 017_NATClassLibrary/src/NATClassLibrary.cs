@@ -122,6 +122,8 @@ namespace NATClassLibrary
 		{
 			System.Runtime.Serialization.Formatters.Binary.BinaryFormatter serializer 
 				= new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+			// Восстанавливаются только типы сообщений
+			serializer.Binder = new MessageBinder();
 			// Создаем поток. Параметры конструктора указывают, что входные данные будут 
 			// браться из buffer, данные только для чтения
 			System.IO.MemoryStream stream = new System.IO.MemoryStream(buffer, 0, buffer.Length, false);
@@ -130,6 +132,22 @@ namespace NATClassLibrary
 			// Закрываем поток
 			stream.Close();
 			return result;
+		}
+	}
+
+	/// <summary>
+	/// Пропускает при десериализации только типы этой библиотеки и типы, из которых они состоят.
+	/// </summary>
+	class MessageBinder : System.Runtime.Serialization.SerializationBinder
+	{
+		static readonly Type[] allowedTypes = { typeof(ArrayList), typeof(IPEndPoint), typeof(IPAddress), typeof(System.Net.Sockets.AddressFamily) };
+
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			Type type = Type.GetType(typeName + ", " + assemblyName);
+			if (type == null || (type.Assembly != typeof(MessageBase).Assembly && Array.IndexOf(allowedTypes, type) < 0))
+				throw new System.Runtime.Serialization.SerializationException("Тип не относится к сообщениям: " + typeName);
+			return type;
 		}
 	}
 	

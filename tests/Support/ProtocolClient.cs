@@ -70,9 +70,6 @@ namespace PlayCard.Tests
             BinaryWriter writer = new BinaryWriter(tcp.GetStream());
             writer.Write(messages.SelectMany(SerializationHelper.GetSerializationBytes).ToArray());
             writer.Flush();
-            // the server tells the others before it has done with a request (a 520 before the seat is
-            // free) and shares its lists across client threads without locks: keep requests apart
-            Thread.Sleep(100);
         }
 
         /// <summary>The first unread message with this protocol (and match), waiting for it.</summary>
