@@ -101,14 +101,44 @@ namespace PlayCard.Tests
         }
 
         [Fact]
-        public void Requests_written_together_are_each_answered()
+        public void Requests_written_together_are_each_answered_and_one_that_comes_in_two_parts_once_whole()
         {
-            using (ProtocolClient alice = ProtocolClient.LogIn(server, "alice"))
+            using (ProtocolClient alice = ProtocolClient.LogIn(server, "alice", inTwoParts: true))
             {
                 alice.Send(new CommonProtocol { Protocol = "537" }, new CommonProtocol { Protocol = "539" }, new CommonProtocol { Protocol = "535" });
                 alice.Next<ResponseHallCount>("538");
                 alice.Next<ResponseGameScoreByUser>("540");
                 alice.Next<ResponseHallList>("536");
+                alice.SendInTwoParts(new CommonProtocol { Protocol = "535" });
+                alice.Next<ResponseHallList>("536");
+                alice.NoMore("536");
+            }
+        }
+
+        [Fact]
+        public void Players_joining_and_leaving_a_hall_at_the_same_time_keep_its_count_and_their_connections()
+        {
+            List<ProtocolClient> players = new[] { "alice", "bob", "carol", "eve" }.Select(id => ProtocolClient.LogIn(server, id)).ToList();
+            try
+            {
+                int before = Count(players[0], 4);
+                CommonProtocol[] joinsAndLeaves = Enumerable.Range(0, 25).SelectMany(i => new CommonProtocol[]
+                {
+                    new RequestJoinHall { Protocol = "513", HallId = 4 }, new RequestLeaveHall { Protocol = "511", HallId = 4 }
+                }).ToArray();
+                System.Threading.Tasks.Parallel.ForEach(players, p => p.Send(joinsAndLeaves));
+                foreach (ProtocolClient p in players)
+                {
+                    for (int i = 0; i < 25; i++)
+                    {
+                        p.Next<ResponseLeaveHallSuccessfully>("552");
+                    }
+                }
+                Assert.Equal(before, Count(players[0], 4));
+            }
+            finally
+            {
+                players.ForEach(p => p.Dispose());
             }
         }
 
@@ -153,7 +183,7 @@ namespace PlayCard.Tests
         }
 
         [Fact]
-        public void Chat_reaches_the_hall_the_desk_or_the_one_receiver()
+        public void Chat_reaches_the_hall_the_desk_or_the_one_receiver_and_none_if_the_receiver_is_offline()
         {
             using (ProtocolClient alice = ProtocolClient.LogIn(server, "alice"))
             using (ProtocolClient bob = ProtocolClient.LogIn(server, "bob"))
@@ -179,6 +209,10 @@ namespace PlayCard.Tests
                 alice.Send(new PersonalChatMessage { Protocol = "541", ReceivedUserId = 3, Message = "hello carol" });
                 carol.Next<PersonalChatMessage>("542", m => m.UserName == "Alice" && m.Message == "hello carol");
                 bob.NoMore("542");
+
+                alice.Send(new PersonalChatMessage { Protocol = "541", ReceivedUserId = 99, Message = "anyone?" });
+                alice.Send(new CommonProtocol { Protocol = "535" });
+                alice.Next<ResponseHallList>("536");
             }
         }
 

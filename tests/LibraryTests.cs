@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Serialization;
 using Communication.Common;
 using Desk.Interface;
 using EntitySet.Client;
@@ -75,8 +76,30 @@ namespace PlayCard.Tests
             Assert.Null(SerializationHelper.Deserialize(file + ".missing"));
         }
 
+        [Serializable]
+        private class NotAMessage
+        {
+            public static bool Made;
+
+            [OnDeserialized]
+            private void Deserialized(StreamingContext context)
+            {
+                Made = true;
+            }
+        }
+
         [Fact]
-        public void Client_SocketHelper_raises_BuildText_for_each_object_of_one_write_in_order()
+        public void Received_bytes_are_made_only_into_the_types_of_the_messages()
+        {
+            int count;
+            Assert.Throws<SerializationException>(() => SerializationHelper.GetDeserializationObjects(
+                SerializationHelper.GetSerializationBytes(new NotAMessage()), out count));
+            Assert.Throws<SerializationException>(() => FormatterHelper.Deserialize(FormatterHelper.Serialize(new NotAMessage())));
+            Assert.False(NotAMessage.Made);
+        }
+
+        [Fact]
+        public void Client_SocketHelper_raises_BuildText_for_each_object_of_one_write_in_order_and_for_one_in_two_writes_once_whole()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 5151);
             listener.Start();
@@ -94,6 +117,13 @@ namespace PlayCard.Tests
                     server.GetStream().Write(both, 0, both.Length);
                     ClientSession.Until(() => { lock (got) { return got.Count == 2; } });
                     Assert.Equal(new[] { "532", "530" }, got);
+
+                    byte[] split = SerializationHelper.GetSerializationBytes(new CommonProtocol { Protocol = "510" });
+                    server.GetStream().Write(split, 0, 10);
+                    System.Threading.Thread.Sleep(300);
+                    server.GetStream().Write(split, 10, split.Length - 10);
+                    ClientSession.Until(() => { lock (got) { return got.Count == 3; } });
+                    Assert.Equal("510", got[2]);
                 }
                 client.Dispose(); // the closed connection ends its reading
             }

@@ -64,6 +64,8 @@ namespace PlayCard.Tests
                 new object[] { settings.UserId, settings.UserName, settings.ImageIndex, settings.LoginStatus, settings.LoginUserId, settings.Password });
             UserSettings saved = UserSettings.Deserialize();
             Assert.Equal(new object[] { 6, "frank", true, "frank123" }, new object[] { saved.UserId, saved.LoginUserId, saved.RememberPassword, saved.Password });
+            string file = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(System.IO.File.ReadAllText(Application.UserAppDataPath + @"\PlayCard.Tests.dat")));
+            Assert.DoesNotContain("frank123", file);
         }
 
         [Fact]

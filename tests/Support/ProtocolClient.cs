@@ -37,10 +37,18 @@ namespace PlayCard.Tests
         }
 
         /// <summary>Logs in with the shipped password (login id + "123").</summary>
-        public static ProtocolClient LogIn(GameHallServerFixture server, string loginUserId)
+        public static ProtocolClient LogIn(GameHallServerFixture server, string loginUserId, bool inTwoParts = false)
         {
             ProtocolClient client = new ProtocolClient(server) { LoginUserId = loginUserId };
-            client.Send(new RequestLogin { Protocol = "501", LoginUserId = loginUserId, Password = loginUserId + "123" });
+            RequestLogin login = new RequestLogin { Protocol = "501", LoginUserId = loginUserId, Password = loginUserId + "123" };
+            if (inTwoParts)
+            {
+                client.SendInTwoParts(login);
+            }
+            else
+            {
+                client.Send(login);
+            }
             client.Login = client.Next<ResponseLoginSuccessfully>("502.1");
             client.Send(new CommonProtocol { Protocol = "539" }); // the score table, read once as the client does
             client.scoreTable = client.Next<ResponseGameScoreByUser>("540").GameScoreList;
@@ -70,6 +78,15 @@ namespace PlayCard.Tests
             BinaryWriter writer = new BinaryWriter(tcp.GetStream());
             writer.Write(messages.SelectMany(SerializationHelper.GetSerializationBytes).ToArray());
             writer.Flush();
+        }
+
+        /// <summary>Sends the message in two writes, a moment apart, as a network may deliver it.</summary>
+        public void SendInTwoParts(CommonProtocol message)
+        {
+            byte[] bytes = SerializationHelper.GetSerializationBytes(message);
+            tcp.GetStream().Write(bytes, 0, 10);
+            Thread.Sleep(300);
+            tcp.GetStream().Write(bytes, 10, bytes.Length - 10);
         }
 
         /// <summary>The first unread message with this protocol (and match), waiting for it.</summary>
