@@ -72,6 +72,7 @@ namespace Communication.Server
                         foreach (object obj in objects)
                             BuildText(obj, null);
                     }
+                    //登录前只读登录消息，它还没收全时也继续读取
                     if (loginStatus || sb.ReceiveAllByte != null)
                     {
                         lock (myClient.GetStream())
