@@ -45,6 +45,12 @@ namespace PlayCard.Tests
             }
         }
 
+        private static DuplexChannelFactory<IServer> Connect(Callback callback)
+        {
+            return new DuplexChannelFactory<IServer>(new InstanceContext(callback),
+                new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://localhost:8731/SystemChat"));
+        }
+
         [Fact]
         public void A_client_logs_in_gets_its_message_back_under_its_login_name_and_the_user_list_and_one_gone_stops_no_other()
         {
@@ -60,8 +66,7 @@ namespace PlayCard.Tests
             {
                 Assert.Equal("Server Started", server.StandardOutput.ReadLine());
                 Callback callback = new Callback();
-                DuplexChannelFactory<IServer> factory = new DuplexChannelFactory<IServer>(new InstanceContext(callback),
-                    new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://localhost:8731/SystemChat"));
+                DuplexChannelFactory<IServer> factory = Connect(callback);
                 IServer chat = factory.CreateChannel();
 
                 chat.Login("tester");
@@ -75,8 +80,7 @@ namespace PlayCard.Tests
 
                 // A client that goes away without RemoveUser doesn't stop the others' messages.
                 Callback second = new Callback();
-                DuplexChannelFactory<IServer> secondFactory = new DuplexChannelFactory<IServer>(new InstanceContext(second),
-                    new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://localhost:8731/SystemChat"));
+                DuplexChannelFactory<IServer> secondFactory = Connect(second);
                 IServer secondChat = secondFactory.CreateChannel();
                 secondChat.Login("second");
                 Assert.True(second.Wait());

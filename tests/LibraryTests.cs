@@ -118,10 +118,7 @@ namespace PlayCard.Tests
                     ClientSession.Until(() => { lock (got) { return got.Count == 2; } });
                     Assert.Equal(new[] { "532", "530" }, got);
 
-                    byte[] split = SerializationHelper.GetSerializationBytes(new CommonProtocol { Protocol = "510" });
-                    server.GetStream().Write(split, 0, 10);
-                    System.Threading.Thread.Sleep(300);
-                    server.GetStream().Write(split, 10, split.Length - 10);
+                    ProtocolClient.WriteInTwoParts(server.GetStream(), new CommonProtocol { Protocol = "510" });
                     ClientSession.Until(() => { lock (got) { return got.Count == 3; } });
                     Assert.Equal("510", got[2]);
                 }

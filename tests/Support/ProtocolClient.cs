@@ -83,10 +83,16 @@ namespace PlayCard.Tests
         /// <summary>Sends the message in two writes, a moment apart, as a network may deliver it.</summary>
         public void SendInTwoParts(CommonProtocol message)
         {
+            WriteInTwoParts(tcp.GetStream(), message);
+        }
+
+        /// <summary>Writes the message to the stream in two writes, a moment apart.</summary>
+        public static void WriteInTwoParts(Stream stream, CommonProtocol message)
+        {
             byte[] bytes = SerializationHelper.GetSerializationBytes(message);
-            tcp.GetStream().Write(bytes, 0, 10);
+            stream.Write(bytes, 0, 10);
             Thread.Sleep(300);
-            tcp.GetStream().Write(bytes, 10, bytes.Length - 10);
+            stream.Write(bytes, 10, bytes.Length - 10);
         }
 
         /// <summary>The first unread message with this protocol (and match), waiting for it.</summary>
